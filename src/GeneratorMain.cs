@@ -1817,9 +1817,9 @@ public class GeneratorMain : MonoBehaviour
         DestroyImmediate(Image);
 
         string folderName = Directory.GetCurrentDirectory() + "/Exported/";
-        // The path is turned into backslashes for Windows and for the explorer command in
-        // OpenFolder.
-        folderName = folderName.Replace("/", @"\");
+        // The path takes the platform's separator, a backslash on Windows as the explorer command
+        // in OpenFolder needs.
+        folderName = folderName.Replace('/', Path.DirectorySeparatorChar);
         if (!Directory.Exists(folderName))
         {
             Directory.CreateDirectory(folderName);
@@ -1843,7 +1843,7 @@ public class GeneratorMain : MonoBehaviour
     {
         //This is where the exported files go
         string folderName = Directory.GetCurrentDirectory() + "/Exported/";
-        folderName = folderName.Replace("/", @"\");
+        folderName = folderName.Replace('/', Path.DirectorySeparatorChar);
         if (!Directory.Exists(folderName))
         {
             Directory.CreateDirectory(folderName);
