@@ -1308,13 +1308,13 @@ public class GeneratorMain : MonoBehaviour
     }
 
     /// <summary>
-    /// helmChosen and helmFormChosen are reset up front, so a call that ends without a helmet
-    /// leaves SetCloak with "no link" and no hat form. usingHelmet is not reset on that early exit,
-    /// so it keeps its value from an earlier call.
+    /// helmChosen, helmFormChosen and usingHelmet are reset up front, so a call that ends without a
+    /// helmet leaves SetCloak with "no link" and no hat form, and SetMask with no closed helmet.
     /// </summary>
     void SetHelmet()
     {
         helmChosen = 99;
+        usingHelmet = false;
 
         bool helmet = false;
         helmFormChosen = HelmetChoice.NumberOfTypes;

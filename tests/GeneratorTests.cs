@@ -219,4 +219,18 @@ public class GeneratorTests
         generator.Generate();
         Assert.Equal("headBandHelmet3", Name(generator.helmetSprite));
     }
+
+    [Fact]
+    public void MaskReturnsOnceTheClosedHelmetIsGone()
+    {
+        generator.helmetChoiceDropdown.value = 2; // Knight
+        generator.helmetChanceInput.text = "100";
+        generator.maskChanceInput.text = "100";
+        generator.Generate();
+        Assert.Null(generator.maskSprite.sprite);
+
+        generator.helmetChanceInput.text = "0";
+        generator.Generate();
+        Assert.NotNull(generator.maskSprite.sprite);
+    }
 }
