@@ -131,15 +131,22 @@ public static class Program
         }
     }
 
+    public static SpriteRenderer[] Layers(GeneratorMain generator) =>
+        new[] { generator.bodySprite, generator.eyeSprite, generator.hairSprite, generator.facialHairSprite, generator.earSprite,
+                generator.frontCloakSprite, generator.backCloakSprite, generator.outfitSprite, generator.helmetSprite, generator.maskSprite };
+
+    public static Slider[] Sliders(GeneratorMain generator) =>
+        new[] { generator.forceHairTypeSlider, generator.cloakTypeSlider, generator.outfitColorSlider,
+                generator.hornColorSlider, generator.helmetColorSlider, generator.maskColorSlider };
+
+    // The label that Awake caches from the slider's child "Text".
+    public static string Label(Slider slider) => slider.transform.Find("Text").GetComponent<Text>().text;
+
     static void PrintScreen(GeneratorMain generator)
     {
-        SpriteRenderer[] layers = { generator.bodySprite, generator.eyeSprite, generator.hairSprite, generator.facialHairSprite, generator.earSprite,
-                                    generator.frontCloakSprite, generator.backCloakSprite, generator.outfitSprite, generator.helmetSprite, generator.maskSprite };
-        Slider[] sliders = { generator.forceHairTypeSlider, generator.cloakTypeSlider, generator.outfitColorSlider,
-                             generator.hornColorSlider, generator.helmetColorSlider, generator.maskColorSlider };
         int frame = generator.previewSprites.IndexOf(generator.animPreview.sprite);
-        Console.WriteLine(string.Join(" | ", layers.Select(layer => layer.gameObject.name + " " + (layer.sprite?.name ?? "-")))
+        Console.WriteLine(string.Join(" | ", Layers(generator).Select(layer => layer.gameObject.name + " " + (layer.sprite?.name ?? "-")))
                           + " | animPreview " + (frame < 0 ? "-" : frame.ToString()));
-        Console.WriteLine(string.Join(" | ", sliders.Select(slider => slider.transform.Find("Text").GetComponent<Text>().text.Replace("\n", ""))));
+        Console.WriteLine(string.Join(" | ", Sliders(generator).Select(slider => Label(slider).Replace("\n", ""))));
     }
 }

@@ -15,17 +15,14 @@ public class GeneratorTests
 
     static string Name(SpriteRenderer layer) => layer.sprite?.name;
 
-    static string Label(Slider slider) => slider.transform.Find("Text").GetComponent<Text>().text;
-
     int Frame() => generator.previewSprites.IndexOf(generator.animPreview.sprite);
 
     [Fact]
     public void StartUpShowsRandomLabelsAndBuildsThePreview()
     {
-        Slider[] sliders = { generator.forceHairTypeSlider, generator.cloakTypeSlider, generator.outfitColorSlider,
-                             generator.hornColorSlider, generator.helmetColorSlider, generator.maskColorSlider };
+        Slider[] sliders = Program.Sliders(generator);
         Assert.Equal(new[] { "Random Hair", "Random Cloak", "Random Outfit \nColor", "Random Horn \nColor", "Random Helm \nColor", "Random Mask \nColor" },
-                     sliders.Select(Label));
+                     sliders.Select(Program.Label));
         Assert.Equal(new float[] { 19, 29, 16, 3, 29, 3 }, sliders.Select(slider => slider.value));
         Assert.Equal(12, generator.previewSprites.Count);
     }
@@ -35,7 +32,7 @@ public class GeneratorTests
     {
         generator.forceHairTypeSlider.value = 3;
         generator.UpdateHairTypeText();
-        Assert.Equal("Hair Type: 4", Label(generator.forceHairTypeSlider));
+        Assert.Equal("Hair Type: 4", Program.Label(generator.forceHairTypeSlider));
     }
 
     [Fact]
@@ -94,8 +91,7 @@ public class GeneratorTests
     public void GenerateStopsOnAFieldWithoutANumberBeforeAnyLayerChanges()
     {
         generator.Generate();
-        SpriteRenderer[] layers = { generator.bodySprite, generator.eyeSprite, generator.hairSprite, generator.facialHairSprite, generator.earSprite,
-                                    generator.frontCloakSprite, generator.backCloakSprite, generator.outfitSprite, generator.helmetSprite, generator.maskSprite };
+        SpriteRenderer[] layers = Program.Layers(generator);
         Sprite[] before = layers.Select(layer => layer.sprite).ToArray();
         List<Sprite> preview = generator.previewSprites;
 
