@@ -1042,13 +1042,17 @@ public class GeneratorMain : MonoBehaviour
         }
 
         // The link holds only when the roll falls below cloakLinkToHelm. A value of 0 skips the
-        // roll and keeps any existing link.
+        // roll and never links.
         if (cloakLinkToHelm != 0)
         {
             if (UnityEngine.Random.Range(0, 100) >= cloakLinkToHelm)
             {
                 helmChosen = 99;
             }
+        }
+        else
+        {
+            helmChosen = 99;
         }
 
         // Closed helmets and the Bowler, LongHat and WizardHat forms never pass their colour to

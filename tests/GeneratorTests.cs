@@ -198,6 +198,10 @@ public class GeneratorTests
         generator.Generate();
         Assert.Equal("cloakFrontFemale7", Name(generator.frontCloakSprite));
         Assert.Equal("cloakBackFemale7", Name(generator.backCloakSprite));
+
+        generator.CloakHelmLinkInput.text = "0";
+        generator.Generate();
+        Assert.Equal("cloakFrontFemale2", Name(generator.frontCloakSprite));
     }
 
     [Fact]
