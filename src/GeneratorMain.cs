@@ -1377,9 +1377,10 @@ public class GeneratorMain : MonoBehaviour
 
 
         // A closed helmet cannot sit over ears or horns, so the character goes bare-headed
-        // instead.
+        // instead, and SetMask sees no closed helmet.
         if ((earPresent || hornPresent) && usingHelmet)
         {
+            usingHelmet = false;
             helmetSprite.sprite = null;
             return;
         }

@@ -232,5 +232,12 @@ public class GeneratorTests
         generator.helmetChanceInput.text = "0";
         generator.Generate();
         Assert.NotNull(generator.maskSprite.sprite);
+
+        // The closed helmet gives way to ears, so the mask may be worn.
+        generator.helmetChanceInput.text = "100";
+        generator.earChanceInput.text = "100";
+        generator.Generate();
+        Assert.Null(generator.helmetSprite.sprite);
+        Assert.NotNull(generator.maskSprite.sprite);
     }
 }
