@@ -1281,17 +1281,17 @@ public class GeneratorMain : MonoBehaviour
 
         // Range(0, 3) picks Demon, Ox or Short with equal odds, but only when the horn choice is
         // Random.
-        int tempSelector = UnityEngine.Random.Range(0, 3);
+        int hornRng = UnityEngine.Random.Range(0, 3);
         List<Sprite> finalList = new List<Sprite>();
-        if (hornChoice == HornChoice.Demon || (hornChoice == HornChoice.Random && tempSelector == 0))
+        if (hornChoice == HornChoice.Demon || (hornChoice == HornChoice.Random && hornRng == 0))
         {
             finalList.AddRange(hornDemon);
         }
-        if (hornChoice == HornChoice.Ox || (hornChoice == HornChoice.Random && tempSelector == 1))
+        if (hornChoice == HornChoice.Ox || (hornChoice == HornChoice.Random && hornRng == 1))
         {
             finalList.AddRange(hornOx);
         }
-        if (hornChoice == HornChoice.Short || (hornChoice == HornChoice.Random && tempSelector == 2))
+        if (hornChoice == HornChoice.Short || (hornChoice == HornChoice.Random && hornRng == 2))
         {
             finalList.AddRange(hornShort);
         }
