@@ -1073,14 +1073,14 @@ public class GeneratorMain : MonoBehaviour
             return;
         }
 
-        // cloakType equal to maxCloakNumber (29) means random. Range(0, 29) gives 0..28, so each
-        // cloak list needs 29 entries, and a forced or linked index must also exist in the cloak
-        // lists.
+        // cloakType equal to maxCloakNumber (29) means random. Range(0, maxCloakNumber) gives
+        // 0..28, so each cloak list needs 29 entries, and a forced or linked index must also exist
+        // in the cloak lists.
         int index = cloakType;
 
         if (cloakType == maxCloakNumber)
         {
-            index = UnityEngine.Random.Range(0, 29);
+            index = UnityEngine.Random.Range(0, maxCloakNumber);
         }
 
         if (helmChosen != 99)
