@@ -1512,7 +1512,6 @@ public class GeneratorMain : MonoBehaviour
     void SetMask()
     {
         maskSprite.sprite = null;
-        int numberOfMasks = 3;
 
 
         if (usingHelmet)
@@ -1521,7 +1520,7 @@ public class GeneratorMain : MonoBehaviour
         }
         if (maskChance > UnityEngine.Random.Range(0, 100))
         {
-            int index = UnityEngine.Random.Range(0, numberOfMasks);
+            int index = UnityEngine.Random.Range(0, maxMaskColor);
 
             // maskType equal to maxMaskColor (3) means random, and the random pick uses 0..2.
             if (maskType != maxMaskColor)
@@ -1529,9 +1528,9 @@ public class GeneratorMain : MonoBehaviour
                 index = maskType;
             }
 
-            if (index > numberOfMasks)
+            if (index > maxMaskColor)
             {
-                index = UnityEngine.Random.Range(0, numberOfMasks);
+                index = UnityEngine.Random.Range(0, maxMaskColor);
             }
             maskSprite.sprite = faceMask[index];
         }
